@@ -95,6 +95,12 @@ namespace QuasaVan
             return m_cloud.CancelUpload();
         }
 
+        protected static void Logger(string message)
+        {
+            System.Diagnostics.Trace.WriteLine(message);
+        }
+
         protected ISolsavanCloud m_cloud;
+        protected IntPtr m_uploadCallback;
     }
 }
