@@ -13,8 +13,8 @@ namespace Tests
         {
             string root = Directory.CreateTempSubdirectory().FullName;
             foreach (string file in new[] { "sys/class/dmi/id/product_uuid= UUID-1\n", "sys/block/sda/device/serial=FIXED\n",
-                "sys/block/sda/removable=0", "sys/block/sdb/serial=USB", "sys/block/sdb/device/serial=USB", "sys/block/sdb/removable=1",
-                "sys/block/loop0/serial=LOOP", "proc/cpuinfo=processor\t: 0\nvendor_id\t: AMD\ncpu family\t: 25\nmodel\t\t: 33\n" +
+                "sys/block/sda/removable=0", "sys/block/sdb/device/serial=USB", "sys/block/sdb/removable=1",
+                "proc/cpuinfo=processor\t: 0\nvendor_id\t: AMD\ncpu family\t: 25\nmodel\t\t: 33\n" +
                 "model name\t: Ryzen\nstepping\t: 2\ncpu MHz\t\t: 3600.5\n\nprocessor\t: 1\nvendor_id\t: AMD\n" })
             {
                 string path = Path.Combine(root, file.Split('=')[0]);

@@ -13,8 +13,7 @@ public static unsafe class NativeHost
 
     public static NativeStringHandle* MakeString(string text)
     {
-        // One block holds the handle (room for a 64-bit pointer), the header and the text; a fresh
-        // mapping is zeroed, so the text ends in a zero.
+        // The handle (8 bytes), the header and the text; a fresh mapping is zeroed.
         long length = (24 + 2L * (text.Length + 1) + 0xFFFF) & ~0xFFFFL;
         byte* block = mmap(s_nextAddress, length, 3 /* read, write */, 0x22 /* private, anonymous */, -1, 0);
         s_nextAddress += length;

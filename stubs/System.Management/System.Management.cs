@@ -28,7 +28,6 @@ namespace System.Management
         public string QueryString { get; }
     }
 
-    // Each object holds every property that its class is queried for, null where it has no value.
     public class ManagementObject : Dictionary<string, object>
     {
     }
@@ -66,7 +65,7 @@ namespace System.Management
                         ["Capabilities"] = ReadTrimmed(disk, "removable") == "1" ? new ushort[] { 3, 4, 7 } : new ushort[] { 3, 4 }
                     }).ToList();
             }
-            // Win32_Processor: the first processor's identifying keys, leaving out changing ones such as cpu MHz.
+            // Win32_Processor: the first processor's identifying keys.
             string processorId = string.Concat(File.ReadAllText(Path.Combine(root, "proc/cpuinfo")).Split("\n\n")[0].Split('\n')
                 .Select(line => line.Split(':', 2)).Where(pair => ProcessorKeys.Contains(pair[0].Trim())).Select(pair => pair[1].Trim()));
             return new[] { new ManagementObject { ["ProcessorID"] = processorId } };
