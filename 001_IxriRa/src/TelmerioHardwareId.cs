@@ -16,11 +16,12 @@ namespace IxriRa
                 ManagementScope mScope = new ManagementScope(string.Format(@"\\{0}\root\CIMV2", "localhost"), null);
                 mScope.Connect();
                 ObjectQuery hwid = new ObjectQuery("SELECT UUID FROM Win32_ComputerSystemProduct");
-                ManagementObjectSearcher hw_search = new ManagementObjectSearcher(mScope, hwid);
+                using ManagementObjectSearcher hw_search = new ManagementObjectSearcher(mScope, hwid);
+                using var hw_results = hw_search.Get();
                 string hw_id = "";
                 // Parts are concatenated with no separator, so the order UUID, disks, CPUs must
                 // stay fixed or every stored ID changes.
-                foreach (ManagementObject hwInfo in hw_search.Get())
+                foreach (ManagementObject hwInfo in hw_results)
                 {
                     if (hwInfo["UUID"] != null)
                     {
@@ -28,8 +29,9 @@ namespace IxriRa
                     }
                 }
 
-                ManagementObjectSearcher diskSearcher = new ManagementObjectSearcher("SELECT Capabilities, SerialNumber, DeviceID FROM Win32_DiskDrive");
-                foreach (ManagementObject diskInfo in diskSearcher.Get())
+                using ManagementObjectSearcher diskSearcher = new ManagementObjectSearcher("SELECT Capabilities, SerialNumber, DeviceID FROM Win32_DiskDrive");
+                using var diskResults = diskSearcher.Get();
+                foreach (ManagementObject diskInfo in diskResults)
                 {
                     bool isRemovable = false;
                     if (diskInfo["Capabilities"] != null)
@@ -51,8 +53,9 @@ namespace IxriRa
                     }
                 }
 
-                ManagementObjectSearcher cpuSearcher = new ManagementObjectSearcher("SELECT ProcessorID FROM Win32_Processor");
-                foreach (ManagementObject cpuInfo in cpuSearcher.Get())
+                using ManagementObjectSearcher cpuSearcher = new ManagementObjectSearcher("SELECT ProcessorID FROM Win32_Processor");
+                using var cpuResults = cpuSearcher.Get();
+                foreach (ManagementObject cpuInfo in cpuResults)
                 {
                     if (cpuInfo["ProcessorID"] != null)
                     {

@@ -32,7 +32,14 @@ namespace System.Management
     {
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+    {
+        public void Dispose()
+        {
+        }
+    }
+
+    public class ManagementObjectSearcher : IDisposable
     {
         private static readonly string[] ProcessorKeys = { "vendor_id", "cpu family", "model", "stepping",
             "CPU implementer", "CPU variant", "CPU part", "CPU revision" };
@@ -48,27 +55,31 @@ namespace System.Management
         {
         }
 
-        public IEnumerable<ManagementObject> Get()
+        public ManagementObjectCollection Get()
         {
             string root = Environment.GetEnvironmentVariable("WMI_ROOT") ?? "/";
             if (m_query.EndsWith("Win32_ComputerSystemProduct"))
             {
-                return new[] { new ManagementObject { ["UUID"] = ReadTrimmed(root, "sys/class/dmi/id/product_uuid") } };
+                return [new ManagementObject { ["UUID"] = ReadTrimmed(root, "sys/class/dmi/id/product_uuid") }];
             }
             if (m_query.EndsWith("Win32_DiskDrive"))
             {
-                return Directory.GetDirectories(Path.Combine(root, "sys/block")).Order(StringComparer.Ordinal)
+                return [.. Directory.GetDirectories(Path.Combine(root, "sys/block")).Order(StringComparer.Ordinal)
                     .Where(disk => Path.Exists(Path.Combine(disk, "device")))
                     .Select(disk => new ManagementObject
                     {
                         ["SerialNumber"] = ReadTrimmed(disk, "serial") ?? ReadTrimmed(disk, "device/serial"),
                         ["Capabilities"] = ReadTrimmed(disk, "removable") == "1" ? new ushort[] { 3, 4, 7 } : new ushort[] { 3, 4 }
-                    }).ToList();
+                    })];
             }
             // Win32_Processor: the first processor's identifying keys.
             string processorId = string.Concat(File.ReadAllText(Path.Combine(root, "proc/cpuinfo")).Split("\n\n")[0].Split('\n')
                 .Select(line => line.Split(':', 2)).Where(pair => ProcessorKeys.Contains(pair[0].Trim())).Select(pair => pair[1].Trim()));
-            return new[] { new ManagementObject { ["ProcessorID"] = processorId } };
+            return [new ManagementObject { ["ProcessorID"] = processorId }];
+        }
+
+        public void Dispose()
+        {
         }
 
         private static string ReadTrimmed(string folder, string file)
