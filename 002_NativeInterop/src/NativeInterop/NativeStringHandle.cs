@@ -1,11 +1,14 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
 namespace NativeInterop
 {
-    [global::System.Runtime.InteropServices.StructLayoutAttribute(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size=4)]
-    [global::System.Runtime.CompilerServices.NativeCppClassAttribute()]
+    [StructLayout(LayoutKind.Sequential, Size=4)]
+    [NativeCppClass]
     public unsafe struct NativeStringHandle
     {
         
-        [System.Runtime.CompilerServices.SpecialNameAttribute()]
+        [SpecialName]
         public static void AssignFrom(NativeStringHandle* target, NativeStringHandle* source)
         {
             // The stored pointer addresses the text, which sits 16 bytes after its header.
@@ -13,7 +16,7 @@ namespace NativeInterop
             *(byte**)target = (byte*)data + 16;
         }
         
-        [System.Runtime.CompilerServices.SpecialNameAttribute()]
+        [SpecialName]
         public static void Release(NativeStringHandle* handle)
         {
             Module1.kw(((ab*)handle));

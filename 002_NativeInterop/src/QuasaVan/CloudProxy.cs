@@ -1,7 +1,6 @@
 using NativeInterop;
 using SolsavanCloud;
 using System;
-using System.Data.SqlTypes;
 using System.Runtime.InteropServices;
 
 namespace QuasaVan
