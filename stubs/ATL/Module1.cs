@@ -17,19 +17,19 @@ namespace NativeInterop
 
     [StructLayout(LayoutKind.Sequential, Size=4)]
     [NativeCppClass]
-    public struct ab
+    public struct CString
     {
     }
 
     internal static unsafe class Module1
     {
-        internal static CStringData* ky(CStringData* data)
+        internal static CStringData* AddRef(CStringData* data)
         {
             Interlocked.Increment(ref data->nRefs);
             return data;
         }
 
-        internal static void kw(ab* str)
+        internal static void Release(CString* str)
         {
             CStringData* data = (CStringData*)(*(byte**)str - 16);
             if (Interlocked.Decrement(ref data->nRefs) == 0)
