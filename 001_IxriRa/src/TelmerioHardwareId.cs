@@ -15,13 +15,13 @@ namespace IxriRa
                 // below use the default local namespace.
                 ManagementScope mScope = new ManagementScope(string.Format(@"\\{0}\root\CIMV2", "localhost"), null);
                 mScope.Connect();
-                ObjectQuery hwid = new ObjectQuery("SELECT UUID FROM Win32_ComputerSystemProduct");
-                using ManagementObjectSearcher hw_search = new ManagementObjectSearcher(mScope, hwid);
-                using var hw_results = hw_search.Get();
+                ObjectQuery uuidQuery = new ObjectQuery("SELECT UUID FROM Win32_ComputerSystemProduct");
+                using ManagementObjectSearcher uuidSearcher = new ManagementObjectSearcher(mScope, uuidQuery);
+                using var uuidResults = uuidSearcher.Get();
                 string hw_id = "";
                 // Parts are concatenated with no separator, so the order UUID, disks, CPUs must
                 // stay fixed or every stored ID changes.
-                foreach (ManagementObject hwInfo in hw_results)
+                foreach (ManagementObject hwInfo in uuidResults)
                 {
                     if (hwInfo["UUID"] != null)
                     {
