@@ -12,14 +12,14 @@ namespace NativeInterop
         public static void AssignFrom(NativeStringHandle* target, NativeStringHandle* source)
         {
             // The stored pointer addresses the text, which sits 16 bytes after its header.
-            CStringData* data = Module1.AddRef((CStringData*)(*(byte**)source - 16));
+            CStringData* data = CStringRuntime.AddRef((CStringData*)(*(byte**)source - 16));
             *(byte**)target = (byte*)data + 16;
         }
         
         [SpecialName]
         public static void Release(NativeStringHandle* handle)
         {
-            Module1.Release((CString*)handle);
+            CStringRuntime.Release((CString*)handle);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace NativeInterop
     {
     }
 
-    internal static unsafe class Module1
+    internal static unsafe class CStringRuntime
     {
         internal static CStringData* AddRef(CStringData* data)
         {
